@@ -1,0 +1,36 @@
+using NativeTypes;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+using System.Security.Permissions;
+using System.Windows.Forms;
+
+/// Dot Net safe wrapper for our win Native window.
+/// Helper for Dot Net. This class is helper only.
+public unsafe class SCNativeWindow : NativeWindow, IDisposable {
+    public SCNativeWindow() {
+
+    }
+
+    protected unsafe HWND__* m_hWnd;//= NULL;
+    protected Control m_pParent;//= NULL;
+
+    private void ip() {
+        DeinitSCNW();
+    }
+
+    public void DeinitSCNW() {
+        ReleaseHandle();
+    }
+
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool m) {
+        if (m)
+            ip();
+    }
+
+    public void Dispose() {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}
