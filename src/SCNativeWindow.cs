@@ -16,6 +16,16 @@ public unsafe class SCNativeWindow : NativeWindow, IDisposable {
     protected unsafe HWND__* m_hWnd;//= NULL;
     protected Control m_pParent;//= NULL;
 
+    public void InitSCNW(Control pParent, int lpWndProc) {
+        m_pParent = pParent;
+        InitSCNW((HWND__*)pParent.Handle.ToPointer(), lpWndProc);
+    }
+
+    public void InitSCNW(HWND__* hWnd, int lpWndProc) {
+        m_hWnd = hWnd;
+        AssignHandle(new IntPtr(hWnd));
+    }
+
     private void ip() {
         DeinitSCNW();
     }

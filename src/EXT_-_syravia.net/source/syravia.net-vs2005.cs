@@ -610,6 +610,17 @@ internal partial class Module1 {
 		return result;
 	}
 
+	internal static unsafe int SetOleDate(NativeTypes.COleDateTime* m, int nYear, int nMonth, int nDay)
+	{
+		int	result;
+
+		*((double*) m) = new DateTime(nYear, nMonth, nDay).ToOADate();
+		((int*) m)[2] = 0;
+
+		result = 0;
+		return result;
+	}
+
 	internal static unsafe NativeTypes.COleDateTime* MGetMCBoldedDates(HWND__* hwnd, int iType, int* iNumElements)
 	{
 		MonthCalendar	hMonthCalendar;
