@@ -293,6 +293,11 @@ internal partial class Module1 {
 
 	internal static void ThrowIfFailed(int hr)
 	{
+		if (hr >= 0)
+		{
+			return;
+		}
+
 		if (hr == -2147024882)
 		{
 			AfxThrowMemoryException();
