@@ -368,27 +368,24 @@ internal partial class Module1 {
 			hFont = hTNode.NodeFont;
 			if (hFont != null)
 			{
-				var hf = hFont.ToHfont();
-				*phFont = (HFONT__*) hf.ToPointer();
+				*phFont = (HFONT__*) hFont.ToHfont().ToPointer();
 			}
 
-			Color tempLocal = crColor = hTNode.BackColor;
-			Color	mcrColor=tempLocal;
-			
+			crColor = hTNode.BackColor;
+
 			if (crColor != Color.Empty)
 			{
-				int i = mcrColor.ToArgb() & 0x00ffffff;
+				int i = crColor.ToArgb() & 0x00ffffff;
 				int	j = (i & 0xff00) | ((i & 0xff) << 0x10) | (i >> 0x10);
 				*pBackColor = (uint)j;
 			}
 
-			tempLocal = crColor = hTNode.ForeColor;
-			mcrColor=tempLocal;
+			crColor = hTNode.ForeColor;
 
 			if (crColor != Color.Empty)
 			{
 				int i;
-				i = mcrColor.ToArgb() & 0x00ffffff;
+				i = crColor.ToArgb() & 0x00ffffff;
 				i = (i & 0xff00) | ((i & 0xff) << 0x10) | (i >> 0x10);
 				*pForeColor = (uint)i;
 			}
@@ -426,16 +423,15 @@ internal partial class Module1 {
 
 	internal static unsafe void MSetVScrollBarPos(HWND__* HSBwnd, HWND__* hFormWnd, int nNewPos)
 	{
-		Control	value_1;
+		Control	hControl;
 		ScrollableControl	hScrollable;
-		Point	temp;
 
-		value_1 = Control.FromHandle(new IntPtr(HSBwnd));
-		if (value_1 != null)
+		hControl = Control.FromHandle(new IntPtr(HSBwnd));
+		if (hControl != null)
 		{
 			VScrollBar	hScrollBar;
 
-			hScrollBar = (VScrollBar) value_1;
+			hScrollBar = (VScrollBar) hControl;
 			hScrollBar.Value = nNewPos;
 			return;
 		}
@@ -443,50 +439,47 @@ internal partial class Module1 {
 		hScrollable = (ScrollableControl) Control.FromHandle(new IntPtr(hFormWnd));
 		if (hScrollable != null)
 		{
-			Point	tempLocal = temp = hScrollable.AutoScrollPosition;
-			Point	hPoint=tempLocal;
+			Point	hPoint = hScrollable.AutoScrollPosition;
 
 			hPoint.Y = nNewPos;
 			if (hPoint.X < 0)
 			{
 				hPoint.X = -hPoint.X;
 			}
-			hScrollable.AutoScrollPosition = (Point) hPoint;
+			hScrollable.AutoScrollPosition = hPoint;
 		}
 		return;
 	}
 
 	internal static unsafe void MSetHScrollBarPos(HWND__* HSBwnd, HWND__* hFormWnd, int nNewPos)
 	{
-		Control	value_1;
+		Control	hControl;
 
-		value_1 = Control.FromHandle(new IntPtr(HSBwnd));
-		if (value_1 != null)
+		hControl = Control.FromHandle(new IntPtr(HSBwnd));
+		if (hControl != null)
 		{
 			HScrollBar	hScrollBar;
 
-			hScrollBar = (HScrollBar) value_1;
+			hScrollBar = (HScrollBar) hControl;
 			hScrollBar.Value = nNewPos;
 			return;
 		}
 
-		value_1 = Control.FromHandle(new IntPtr(hFormWnd));
+		hControl = Control.FromHandle(new IntPtr(hFormWnd));
 		{
 			ScrollableControl	hScrollable;
-			Point	temp;
 
-			hScrollable = (ScrollableControl) value_1;
+			hScrollable = (ScrollableControl) hControl;
 			if (hScrollable != null)
 			{
-				Point	tempLocal = temp = hScrollable.AutoScrollPosition;
-				Point	hPoint=tempLocal;
+				Point	hPoint = hScrollable.AutoScrollPosition;
 
 				hPoint.X = nNewPos;
 				if (hPoint.Y < 0)
 				{
 					hPoint.Y = -hPoint.Y;
 				}
-				hScrollable.AutoScrollPosition = (Point) hPoint;
+				hScrollable.AutoScrollPosition = hPoint;
 			}
 		}
 		return;
@@ -509,44 +502,29 @@ internal partial class Module1 {
 				Graphics	hGraphics;
 				Rectangle	hSourceRect;
 				Rectangle	hDestinationRect = new Rectangle();
-				Rectangle	hTemp=new Rectangle();
 				
 				hGraphics = Graphics.FromHdc(new IntPtr(hDC));
 				hSourceRect=new Rectangle(0, 0, hImage.Width, hImage.Height);
-				PictureBoxSizeMode tempLocal = hPictureBox.SizeMode;
-				PictureBoxSizeMode	hMode=tempLocal;
+				PictureBoxSizeMode	hMode = hPictureBox.SizeMode;
 
 				switch (hMode)
 				{
 				case PictureBoxSizeMode.StretchImage:
-					Point	tempLocalaa = new Point(0, 0);
-					Point	hLocation=tempLocalaa;
-
-					hDestinationRect.Location = (Point) hLocation;
-
-					Size	tempLocalbb = hPictureBox.ClientSize;
-					Size	tempLocalccc = hPictureBox.ClientSize;
-					Size	hSize = new Size(tempLocalccc.Width, tempLocalbb.Height);
-					hDestinationRect.Size = (Size) hSize;
+					hDestinationRect.Location = new Point(0, 0);
+					hDestinationRect.Size = hPictureBox.ClientSize;
 					break;
 
 				case PictureBoxSizeMode.CenterImage:
-					hDestinationRect=new Rectangle(hSourceRect.X, hSourceRect.Y, hSourceRect.Width, hSourceRect.Height);
-
-					Size	tempLocalddd = hPictureBox.ClientSize;
-					Size	tempLocaleee = hPictureBox.ClientSize;
-					
-					hTemp=new Rectangle(hDestinationRect.X, hDestinationRect.Y, hDestinationRect.Width, hDestinationRect.Height);
-					hTemp.Offset((tempLocaleee.Width - hDestinationRect.Width) / 2,(tempLocalddd.Height - hDestinationRect.Height) / 2);
-					hDestinationRect = hTemp;
+					hDestinationRect = hSourceRect;
+					hDestinationRect.Offset((hPictureBox.ClientSize.Width - hDestinationRect.Width) / 2,(hPictureBox.ClientSize.Height - hDestinationRect.Height) / 2);
 					break;
 
 				default:
-					hDestinationRect=new Rectangle(hSourceRect.X, hSourceRect.Y, hSourceRect.Width, hSourceRect.Height);
+					hDestinationRect = hSourceRect;
 					break;
 				}
 
-				hGraphics.DrawImage(hImage, (Rectangle) hDestinationRect, (Rectangle) hSourceRect, GraphicsUnit.Pixel);
+				hGraphics.DrawImage(hImage, hDestinationRect, hSourceRect, GraphicsUnit.Pixel);
 				result = 1;
 			}
 		}
@@ -556,16 +534,15 @@ internal partial class Module1 {
 	internal static unsafe uint MGetButtonBaseTextAlign(HWND__* HBtnWnd)
 	{
 		uint 	mdwTextAlignment = 8192;
-		Control 	value_1;
+		Control 	hControl;
 
-		value_1 = Control.FromHandle(new IntPtr(HBtnWnd));
-		if (value_1 != null)
+		hControl = Control.FromHandle(new IntPtr(HBtnWnd));
+		if (hControl != null)
 		{
 			ButtonBase hButtonBase;
-			ContentAlignment temp16,temp15;
-			hButtonBase = (ButtonBase) value_1;
+			hButtonBase = (ButtonBase) hControl;
 
-			switch (temp15=(temp16=hButtonBase.TextAlign))
+			switch (hButtonBase.TextAlign)
 			{
 			case ContentAlignment.MiddleCenter:
 				mdwTextAlignment = 12032;
@@ -632,24 +609,24 @@ internal partial class Module1 {
 		NativeTypes.COleDateTime*	phDates;
 		NativeTypes.COleDateTime*	phReturnBuffer;
 
-		Control	value_1;
-		DateTime[]	value_2;
+		Control	hControl;
+		DateTime[]	hBoldedDates;
 		int	result;
 		int 	iCnt;
 
-		value_1 = Control.FromHandle(new IntPtr(hwnd));
-		if ((hMonthCalendar = (MonthCalendar) value_1) == null)
+		hControl = Control.FromHandle(new IntPtr(hwnd));
+		if ((hMonthCalendar = (MonthCalendar) hControl) == null)
 		{
 			return null;
 		}
 
 		if (iType == 0)
 		{
-			value_2 = hMonthCalendar.AnnuallyBoldedDates;
+			hBoldedDates = hMonthCalendar.AnnuallyBoldedDates;
 		}
 		else if (iType == 1)
 		{
-			value_2 = hMonthCalendar.BoldedDates;
+			hBoldedDates = hMonthCalendar.BoldedDates;
 		}
 		else if (iType != 2)
 		{
@@ -657,10 +634,10 @@ internal partial class Module1 {
 		}
 		else
 		{
-			value_2 = hMonthCalendar.MonthlyBoldedDates;
+			hBoldedDates = hMonthCalendar.MonthlyBoldedDates;
 		}
 
-		result = value_2.Length;
+		result = hBoldedDates.Length;
 		*iNumElements = result;
 
 
@@ -699,10 +676,9 @@ internal partial class Module1 {
 		NativeTypes.COleDateTime*	phCurrent = phReturnBuffer;
 		for (iCnt = 0; iCnt < *iNumElements; iCnt++)
 		{
-			DateTime	tempLocal = value_2[iCnt];
-			DateTime	hTempDate=tempLocal;
+			DateTime	hDate = hBoldedDates[iCnt];
 
-			SetOleDate(phCurrent, hTempDate.Year, hTempDate.Month, hTempDate.Day);
+			SetOleDate(phCurrent, hDate.Year, hDate.Month, hDate.Day);
 			phCurrent = (NativeTypes.COleDateTime*) ((byte*) phCurrent + 12);
 		}
 
@@ -801,7 +777,7 @@ internal partial class Module1 {
 			if (iItem < hListView.Items.Count)
 			{
 				hLogFont = new SCLOGFONT(true);
-				hListView.Items[iItem].Font.ToLogFont((object) hLogFont);
+				hListView.Items[iItem].Font.ToLogFont(hLogFont);
 				hLogFont.lfFaceName = hListView.Items[iItem].Font.Name;
 				hLogFont.GetLogFontW(plf);
 
@@ -865,14 +841,14 @@ internal partial class Module1 {
 
 	internal static unsafe int MIsMenu(HWND__* hwnd)
 	{
-		Control	value_1;
+		Control	hControl;
 		Form	hForm;
 		int	result;
 
-		value_1 = Control.FromHandle(new IntPtr(hwnd));
-		if (value_1 != null)
+		hControl = Control.FromHandle(new IntPtr(hwnd));
+		if (hControl != null)
 		{
-			hForm = value_1 as Form;
+			hForm = hControl as Form;
 			if (hForm != null)
 			{
 				if (hForm.Menu != null)
@@ -889,16 +865,14 @@ internal partial class Module1 {
 
 	internal static unsafe uint MGetStatusBarItemAlignment(HWND__* Hwnd, int nIndex)
 	{
-		Control	value_1;
+		Control	hControl;
 		StatusBar	hStatusBar;
 		StatusBarPanel	hPanel;
-		HorizontalAlignment 	temp_3;
-		HorizontalAlignment temp2;
 
-		value_1 = Control.FromHandle(new IntPtr(Hwnd));
-		if (value_1 != null)
+		hControl = Control.FromHandle(new IntPtr(Hwnd));
+		if (hControl != null)
 		{
-			hStatusBar = value_1 as StatusBar;
+			hStatusBar = hControl as StatusBar;
 			if (hStatusBar != null)
 			{
 				if (!hStatusBar.ShowPanels || (hStatusBar.Panels.Count == 0))
@@ -909,7 +883,7 @@ internal partial class Module1 {
 
 				if (hPanel != null)
 				{
-					switch (temp2=(temp_3 = hPanel.Alignment))
+					switch (hPanel.Alignment)
 					{
 					case	HorizontalAlignment.Center:
 						return 1;
@@ -925,11 +899,11 @@ internal partial class Module1 {
 
 	internal static unsafe int MIsDotNetControl(HWND__* Hwnd)
 	{
-		Control	value_1;
+		Control	hControl;
 		int	result;
 
-		value_1 = Control.FromHandle(new IntPtr(Hwnd));
-		if (value_1==null)
+		hControl = Control.FromHandle(new IntPtr(Hwnd));
+		if (hControl==null)
 		{
 			result = 0;
 			return result;
@@ -941,13 +915,13 @@ internal partial class Module1 {
 
 	internal static unsafe int MIsWindowFrame(HWND__* hwnd)
 	{
-		Control	value_1;
+		Control	hControl;
 		Form	hForm;
 
-		value_1 = Control.FromHandle(new IntPtr(hwnd));
-		if (value_1 != null)
+		hControl = Control.FromHandle(new IntPtr(hwnd));
+		if (hControl != null)
 		{
-			hForm = value_1 as Form;
+			hForm = hControl as Form;
 			if (hForm != null)
 			{
 				if (hForm.FormBorderStyle != FormBorderStyle.None)
@@ -961,15 +935,14 @@ internal partial class Module1 {
 
 	internal static unsafe int MGetCLBItemCheckState(HWND__* hWnd, int iItem)
 	{
-		CheckedListBox value_1;
+		CheckedListBox hCheckedListBox;
 		int result;
 		result = 0;
 
-		value_1 = (CheckedListBox) Control.FromHandle(new IntPtr(hWnd));
-		if (value_1 != null)
+		hCheckedListBox = (CheckedListBox) Control.FromHandle(new IntPtr(hWnd));
+		if (hCheckedListBox != null)
 		{
-			CheckState	tempLocal = value_1.GetItemCheckState(iItem);
-			CheckState	hCheckState=tempLocal;
+			CheckState	hCheckState = hCheckedListBox.GetItemCheckState(iItem);
 
 			if (hCheckState == CheckState.Checked)
 			{
@@ -987,8 +960,7 @@ internal partial class Module1 {
 	{
 		SCNativeWindow	hSCNativeWnd;
 
-		GCHandle	value_2;
-		IntPtr	hp;
+		GCHandle	hHandle;
 		int	result;
 		Control	hControl = Control.FromHandle(new IntPtr(hWnd));
 		
@@ -1003,53 +975,45 @@ internal partial class Module1 {
 			hSCNativeWnd.InitSCNW(hWnd, lpWndProc);
 		}
 
-		value_2 = GCHandle.Alloc(hSCNativeWnd);
-		hp = (IntPtr) value_2;
+		hHandle = GCHandle.Alloc(hSCNativeWnd);
 
-		result = hp.ToInt32();
+		result = ((IntPtr) hHandle).ToInt32();
 
 		return result;
 	}
 
 	internal static void MUnsubclassWindow(int lptrSCNW)
 	{
-		GCHandle	value_1;
+		GCHandle	hHandle;
 		SCNativeWindow	hSCNativeWindow;
 
-		value_1 = (GCHandle) new IntPtr(lptrSCNW);
-		hSCNativeWindow = (SCNativeWindow) value_1.Target;
-		((IDisposable) hSCNativeWindow).Dispose();
-		value_1.Free();
+		hHandle = (GCHandle) new IntPtr(lptrSCNW);
+		hSCNativeWindow = (SCNativeWindow) hHandle.Target;
+		hSCNativeWindow.Dispose();
+		hHandle.Free();
 	}
 
 	internal static unsafe int MSCNWDefWndProc(int lptrSCNW, HWND__* hWnd, int message, uint wParam, int lParam)
 	{
-		GCHandle	value_2;
-		value_2 = GCHandle.FromIntPtr(new IntPtr(lptrSCNW));
-		SCNativeWindow	value_1;
+		GCHandle	hHandle;
+		hHandle = GCHandle.FromIntPtr(new IntPtr(lptrSCNW));
+		SCNativeWindow	hSCNativeWindow;
 
-		value_1 = (SCNativeWindow) value_2.Target;
+		hSCNativeWindow = (SCNativeWindow) hHandle.Target;
 
-		if (value_1 == null)
+		if (hSCNativeWindow == null)
 		{
 			return 0;
 		}
 
 		Message hMessage=new Message();
-		IntPtr			hNewHw;
-		hNewHw = new IntPtr(hWnd);
-		hMessage.HWnd = hNewHw;
+		hMessage.HWnd = new IntPtr(hWnd);
 		hMessage.Msg = message;
-
-		IntPtr		hNewPtr;
-		hNewPtr = new IntPtr((int) wParam);
-		hMessage.WParam = hNewPtr;
-
-		hNewPtr = new IntPtr(lParam);
-		hMessage.LParam = hNewPtr;
+		hMessage.WParam = new IntPtr((int) wParam);
+		hMessage.LParam = new IntPtr(lParam);
 
 
-		value_1.DefWndProc(ref hMessage);
+		hSCNativeWindow.DefWndProc(ref hMessage);
 		int result;
 		result = hMessage.Result.ToInt32();
 
