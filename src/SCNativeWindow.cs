@@ -26,7 +26,7 @@ public unsafe class SCNativeWindow : NativeWindow, IDisposable {
         AssignHandle(new IntPtr(hWnd));
     }
 
-    private void ip() {
+    private void DisposeManaged() {
         DeinitSCNW();
     }
 
@@ -34,9 +34,9 @@ public unsafe class SCNativeWindow : NativeWindow, IDisposable {
         ReleaseHandle();
     }
 
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool m) {
-        if (m)
-            ip();
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        if (disposing)
+            DisposeManaged();
     }
 
     public void Dispose() {

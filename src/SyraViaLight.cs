@@ -32,7 +32,7 @@ namespace NorbeRel {
             return 0;
         }
 
-        private void OnApplicationExit(object m, EventArgs t) {
+        private void OnApplicationExit(object sender, EventArgs e) {
             DeInitDecoration();
         }
 
