@@ -643,7 +643,7 @@ internal partial class Module1 {
 
 		uint	uiCount = (uint) result;
 
-		uint	uiAllocSize = uiCount <= 357913941 ? ((uint) (uiCount * 12)) : 0xffffffff;
+		uint	uiAllocSize = uiCount <= 357913941 ? ((uint) (uiCount * sizeof(NativeTypes.COleDateTime))) : 0xffffffff;
 
 		phDates = ((NativeTypes.COleDateTime*) AllocateZeroed(uiAllocSize));
 
@@ -660,7 +660,7 @@ internal partial class Module1 {
 				{
 					*((double*) pMem) = 0.0;
 					((int*) pMem)[2] = 0;
-					pMem = (void*) ((byte*) pMem + 12);
+					pMem = (void*) ((byte*) pMem + sizeof(NativeTypes.COleDateTime));
 					uiTemp -= 1;
 				} while ((int) uiTemp >= 0);
 
@@ -679,7 +679,7 @@ internal partial class Module1 {
 			DateTime	hDate = hBoldedDates[iCnt];
 
 			SetOleDate(phCurrent, hDate.Year, hDate.Month, hDate.Day);
-			phCurrent = (NativeTypes.COleDateTime*) ((byte*) phCurrent + 12);
+			phCurrent = (NativeTypes.COleDateTime*) ((byte*) phCurrent + sizeof(NativeTypes.COleDateTime));
 		}
 
 		return phReturnBuffer;
