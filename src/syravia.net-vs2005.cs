@@ -1190,11 +1190,11 @@ internal partial class Module1 {
 	{
 		if (startupCount!=0&&Interlocked.Exchange(ref exitGuard, 1)==0)
 		{
-			bool	bVar=Interlocked.Decrement(ref activeModuleCount)==0;
+			bool	bLastModule=Interlocked.Decrement(ref activeModuleCount)==0;
 
 			_app_exit_callback();
 
-			if (bVar)
+			if (bLastModule)
 			{
 				OnLastModuleUnload();
 			}
@@ -1223,7 +1223,7 @@ internal partial class Module1 {
 		}
 		catch
 		{
-			LinkExceptions(innerException, (Exception) null);
+			LinkExceptions(innerException, null);
 		}
 
 		return;
@@ -1267,7 +1267,7 @@ internal partial class Module1 {
 				ReleaseOnFailure(m, null);
 			}
 
-			LogExceptionMessage(GetHandleMessage((HandleSlot*) m), (Exception) null);
+			LogExceptionMessage(GetHandleMessage((HandleSlot*) m), null);
 		}
 
 		return;
@@ -1392,9 +1392,7 @@ internal partial class Module1 {
 		int i = *((int*) m);
 		if (i!=0)
 		{
-			IntPtr	value_1;
-			value_1=new IntPtr(i);
-			return (ValueType) GCHandle.FromIntPtr(value_1);
+			return GCHandle.FromIntPtr(new IntPtr(i));
 		}
 		return null;
 	}
